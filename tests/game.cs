@@ -1,0 +1,47 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts the example's scenes in a data folder of the test's own and types the host's commands.</summary>
+public static class game
+{
+    public static string folder;
+
+    public static void start(string scene = "title")
+    {
+        folder = Path.Combine(Path.GetTempPath(), "robotgame-tests", Guid.NewGuid().ToString());
+        Directory.CreateDirectory(folder);
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", folder);
+        Engine.Reset();
+        variables.variable.Clear();
+        scenes.register();
+        Engine.LoadScene(scene);
+    }
+
+    /// <summary>Runs the commands and returns what they print.</summary>
+    public static string run(params string[] lines)
+    {
+        var output = new StringWriter();
+        foreach (string line in lines) host.run(line, output);
+        return output.ToString();
+    }
+
+    public static string show() => run("show");
+
+    public static T find<T>(string name) where T : Component => host.find(name).GetComponent<T>();
+
+    /// <summary>From the title into the tutorial, where the player builds on its fixedcube.</summary>
+    public static void tutorial()
+    {
+        start();
+        run("press Space", "frames 30", "press W", "frames 60");
+    }
+
+    /// <summary>Places the chosen part on the face the player looks at.</summary>
+    public static void place() => run("press Mouse1", "frames 2");
+
+    public static string log() => File.ReadAllText(Path.Combine(folder, "Player.log"));
+}
