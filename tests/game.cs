@@ -18,6 +18,10 @@ public static class game
         Engine.Reset();
         variables.variable.Clear();
         scenes.register();
+        Engine.LoadScene("title");
+        if (scene == "title") return;
+        // the title stores the default settings before any stage
+        Engine.Step();
         Engine.LoadScene(scene);
     }
 
