@@ -47,5 +47,21 @@ public static class game
     /// <summary>Places the chosen part on the face the player looks at.</summary>
     public static void place() => run("press Mouse1", "frames 2");
 
+    /// <summary>One ":robot" line of save's text.</summary>
+    public static string part(string type, float x, float y, float z, Quaternion r, string data = "") =>
+        "{\"blocktype\":\"" + type + "\",\"position\":{\"x\":" + x + ",\"y\":" + y + ",\"z\":" + z + "},\"angle\":{\"x\":" + r.x +
+        ",\"y\":" + r.y + ",\"z\":" + r.z + ",\"w\":" + r.w + "},\"blockdata\":\"" + data + "\"}";
+
+    /// <summary>A stage with no mission, its robot loaded by save as entering a stage does.</summary>
+    public static void enter(params string[] robot)
+    {
+        start("fps");
+        find<save>("EventSystem").allload(":robot\n" + string.Join("\n", robot) + "\n:program\n");
+        run("frames 2");
+    }
+
+    /// <summary>Escape, then the pause menu's start (or stop) button.</summary>
+    public static void startbutton() => run("press Escape", "frames 2", "click startbutton", "frames 1");
+
     public static string log() => File.ReadAllText(Path.Combine(folder, "Player.log"));
 }
