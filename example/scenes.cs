@@ -180,6 +180,8 @@ public static class scenes
         pb.prevconnectpart = shape("prevjoint", g.transform, -0.5f, 0, 0).AddComponent<Animator>();
         if (type == "swich")
         {
+            // what setsize gives with no cases, so that a loaded swich does not link to itself
+            pb.connectpos = new Vector3(2, 0, 0);
             swich s = g.AddComponent<swich>();
             s.swichend = shape("swichend", g.transform, 1, 0, 0);
             s.swichendconect = shape("swichendconect", g.transform, 0.5f, 0, 0).transform;

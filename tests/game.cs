@@ -53,12 +53,42 @@ public static class game
         ",\"y\":" + r.y + ",\"z\":" + r.z + ",\"w\":" + r.w + "},\"blockdata\":\"" + data + "\"}";
 
     /// <summary>A stage with no mission, its robot loaded by save as entering a stage does.</summary>
-    public static void enter(params string[] robot)
+    public static void enter(params string[] robot) => load(robot, new string[0]);
+
+    public static void load(string[] robot, string[] program)
     {
         start("fps");
-        find<save>("EventSystem").allload(":robot\n" + string.Join("\n", robot) + "\n:program\n");
+        find<save>("EventSystem").allload(":robot\n" + string.Join("\n", robot) + "\n:program\n" + string.Join("\n", program));
         run("frames 2");
     }
+
+    /// <summary>One ":program" line of save's text, from a spec "type|input|input..".</summary>
+    public static string line(string spec, float x, float z)
+    {
+        string[] words = spec.Split('|');
+        return "{\"blocktype\":\"" + words[0] + "\",\"position\":{\"x\":" + x + ",\"y\":1,\"z\":" + z + "},\"name\":\"" + words[0] +
+            "\",\"inputs\":[\"" + string.Join("\",\"", words, 1, words.Length - 1) + "\"]}";
+    }
+
+    /// <summary>The lines of a chain after the start block, each block at the slot its previous block's connectpos gives.</summary>
+    public static string[] chain(params string[] specs)
+    {
+        var lines = new string[specs.Length];
+        Vector3 at = new Vector3(-2, 1, 47);
+        for (int i = 0; i < specs.Length; i++)
+        {
+            string type = specs[i].Split('|')[0];
+            lines[i] = line(specs[i], at.x, at.z);
+            at += type == "loop" || type == "while" || type == "if" || type == "case" ? new Vector3(1, 0, 1) : type == "end" ? new Vector3(1, 0, -1) : type == "swich" ? new Vector3(2, 0, 0) : new Vector3(1, 0, 0);
+        }
+        return lines;
+    }
+
+    /// <summary>A stage with that chain loaded after its start block.</summary>
+    public static void program(params string[] specs) => load(new string[0], chain(specs));
+
+    /// <summary>The program blocks of that name, in the order they were made.</summary>
+    public static GameObject[] blocks(string name) => System.Array.FindAll(GameObject.FindGameObjectsWithTag("programblock"), g => g.name == name);
 
     /// <summary>Escape, then the pause menu's start (or stop) button.</summary>
     public static void startbutton() => run("press Escape", "frames 2", "click startbutton", "frames 1");
