@@ -44,6 +44,15 @@ public static class game
         run("press Space", "frames 30", "press W", "frames 60");
     }
 
+    /// <summary>From the title into the stage at that column, with the robot pasted into textLoadField.</summary>
+    public static void stage(int column, params string[] robot)
+    {
+        start();
+        run("press Space", "frames 30");
+        for (int i = 0; i < column; i++) run("press D", "frames 20");
+        run("press W", "frames 30", "type textLoadField :robot\\n" + string.Join("\\n", robot) + "\\n:program\\n", "frames 40");
+    }
+
     /// <summary>Places the chosen part on the face the player looks at.</summary>
     public static void place() => run("press Mouse1", "frames 2");
 
