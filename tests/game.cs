@@ -17,6 +17,8 @@ public static class game
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", folder);
         Engine.Reset();
         variables.variable.Clear();
+        Echo.SendMessagebox.Clear();
+        Echo.ReceiveMessagebox.Clear();
         scenes.register();
         Engine.LoadScene("title");
         if (scene == "title") return;
