@@ -32,7 +32,6 @@ namespace UnityEngine
         internal bool active = true;
         public string tag = "Untagged";
         public Transform transform { get; }
-        public GameObject gameObject => this;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)

@@ -5,11 +5,10 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None, Backspace, Tab, Return, Escape, Space, Delete,
-        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        None, Return, Escape, Space,
         A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
         UpArrow, DownArrow, RightArrow, LeftArrow,
-        LeftShift, RightShift, LeftControl, RightControl, LeftAlt, RightAlt,
+        LeftShift, LeftControl,
         Mouse0, Mouse1, Mouse2
     }
 
@@ -71,7 +70,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => 0.02f;
-        public static float fixedDeltaTime => 0.02f;
         public static float time { get; internal set; }
     }
 

@@ -161,7 +161,7 @@ namespace UnityEngine
                     Collider b = all[j];
                     if (b.isTrigger) continue;
                     Rigidbody rb = b.attachedRigidbody;
-                    if (ra == rb || ra == null && rb == null) continue;
+                    if (ra == rb) continue;
                     if (Touch(a.WorldBox(), b.WorldBox())) now.Add((a, b));
                 }
             }

@@ -41,7 +41,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
     }
 
     public class TextMesh : Component
@@ -49,7 +48,7 @@ namespace UnityEngine
         public string text = "";
     }
 
-    public enum TextureFormat { ARGB32, RGBA32, RGB24 }
+    public enum TextureFormat { ARGB32 }
     public enum RenderTextureFormat { ARGB32, Default }
 
     public class Texture : Object
@@ -62,7 +61,7 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height, TextureFormat format = TextureFormat.RGBA32, bool mipChain = false) => Size(width, height);
+        public Texture2D(int width, int height, TextureFormat format = TextureFormat.ARGB32, bool mipChain = false) => Size(width, height);
         /// <summary>Copies from RenderTexture.active.</summary>
         public void ReadPixels(Rect source, int destX, int destY)
         {

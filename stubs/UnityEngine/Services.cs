@@ -105,9 +105,7 @@ namespace UnityEngine
                 }
                 sb.Append('"');
             }
-            else if (t == typeof(bool)) sb.Append((bool)v ? "true" : "false");
             else if (t.IsPrimitive) sb.Append(Convert.ToString(v, CultureInfo.InvariantCulture));
-            else if (t.IsEnum) sb.Append(Convert.ToInt32(v));
             else if (t.IsArray)
             {
                 sb.Append('[');
@@ -142,9 +140,7 @@ namespace UnityEngine
         static object Read(JsonElement e, Type t)
         {
             if (t == typeof(string)) return e.ValueKind == JsonValueKind.String ? e.GetString() : e.ToString();
-            if (t == typeof(bool)) return e.GetBoolean();
             if (t.IsPrimitive) return Convert.ChangeType(e.GetDouble(), t, CultureInfo.InvariantCulture);
-            if (t.IsEnum) return Enum.ToObject(t, e.GetInt32());
             if (t.IsArray)
             {
                 Array a = Array.CreateInstance(t.GetElementType(), e.GetArrayLength());

@@ -35,24 +35,19 @@ namespace UnityEngine.UI
 {
     using UnityEngine.Events;
 
-    public class Graphic : Behaviour
-    {
-        public Color color = Color.white;
-    }
-
-    public class Text : Graphic
+    public class Text : Behaviour
     {
         public string text = "";
         /// <summary>Grows with the line count.</summary>
         public float preferredHeight => text.Split('\n').Length * 20f;
     }
 
-    public class Image : Graphic
+    public class Image : Behaviour
     {
         public float fillAmount = 1;
     }
 
-    public class RawImage : Graphic
+    public class RawImage : Behaviour
     {
         public Texture texture;
     }
@@ -103,5 +98,5 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.Rendering
 {
-    public enum BlendMode { Zero, One, DstColor, SrcColor, OneMinusDstColor, SrcAlpha, OneMinusSrcColor, DstAlpha, OneMinusDstAlpha, SrcAlphaSaturate, OneMinusSrcAlpha }
+    public enum BlendMode { Zero, One, SrcAlpha = 5, OneMinusSrcAlpha = 10 }
 }
