@@ -22,7 +22,7 @@ public class scratchtests
     }
 
     [Fact]
-    public void scratch_sees_the_mode_and_sensors_and_sets_a_part()
+    public async Task scratch_sees_the_mode_and_sensors_and_sets_a_part()
     {
         game.enter(game.part("distancesensor", 0, 0, -1, Quaternion.identity, "name:D,distance:0"), game.part("motor", 2, 0, -1, Quaternion.identity, "name:A,power:0,reverse:0"));
         game.run("press Escape", "frames 2", "click openscratchbutton", "click serverbutton");
@@ -30,7 +30,7 @@ public class scratchtests
         Assert.Contains("text serverbuttontext: Scratchを待っています", game.show());
 
         using var client = new ClientWebSocket();
-        client.ConnectAsync(new Uri("ws://localhost:3000/"), CancellationToken.None).Wait(5000);
+        await client.ConnectAsync(new Uri("ws://localhost:3000/"), CancellationToken.None);
         var got = new ConcurrentQueue<string>();
         Task.Run(async () =>
         {
@@ -47,10 +47,10 @@ public class scratchtests
 
         game.run("click startbutton");
         until(() => got.Contains("mode=-1") && got.Contains("D.distance=20"));
-        client.SendAsync(Encoding.UTF8.GetBytes("set:A.power:77"), WebSocketMessageType.Text, true, CancellationToken.None).Wait(5000);
+        await client.SendAsync(Encoding.UTF8.GetBytes("set:A.power:77"), WebSocketMessageType.Text, true, CancellationToken.None);
         until(() => GameObject.Find("motor").GetComponent<robotBlock>().blockdata["power"] == "77");
 
-        client.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, "", CancellationToken.None).Wait(5000);
+        await client.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, "", CancellationToken.None);
         UnityEngine.UI.Text state = GameObject.Find("EventSystem").GetComponent<connectScratch>().scratchconnectingtext;
         until(() => state.text == "未接続");
     }
