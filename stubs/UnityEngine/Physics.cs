@@ -34,7 +34,6 @@ namespace UnityEngine
             half = new Vector3(Math.Abs(half.x), Math.Abs(half.y), Math.Abs(half.z));
             return (transform.TransformPoint(boxCenter), new[] { r * Vector3.right, r * Vector3.up, r * Vector3.forward }, half);
         }
-        internal bool Live => enabled && !destroyed && gameObject.activeInHierarchy;
     }
 
     public class BoxCollider : Collider
@@ -107,7 +106,7 @@ namespace UnityEngine
             foreach (GameObject g in Engine.objects)
                 if (g.activeInHierarchy)
                     foreach (Component c in g.components)
-                        if (c is Collider col && col.Live) list.Add(col);
+                        if (c is Collider col && col.enabled && !col.destroyed) list.Add(col);
             return list;
         }
 
@@ -150,6 +149,7 @@ namespace UnityEngine
         internal static void Step()
         {
             List<Collider> all = Colliders();
+            var boxes = all.ConvertAll(c => c.WorldBox());
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < all.Count; i++)
             {
@@ -162,7 +162,7 @@ namespace UnityEngine
                     if (b.isTrigger) continue;
                     Rigidbody rb = b.attachedRigidbody;
                     if (ra == rb) continue;
-                    if (Touch(a.WorldBox(), b.WorldBox())) now.Add((a, b));
+                    if (Touch(boxes[i], boxes[j])) now.Add((a, b));
                 }
             }
             foreach (var pair in now) Contact(pair, contacts.Contains(pair) ? "OnCollisionStay" : "OnCollisionEnter");
