@@ -13,6 +13,8 @@ public static class scenes
 {
     public static readonly string[] parts = { "cube", "motor", "servo", "wheel", "extend", "distancesensor", "colorsensor", "camera", "fixedcube", "sliderbase", "slider" };
     public static readonly string[] programblocks = { "start", "set", "wait", "if", "elseif", "while", "loop", "swich", "case", "end" };
+    /// <summary>A new robot's text, as save writes it: no parts and the start block where the program area begins.</summary>
+    public const string newrobot = ":robot\n:program\n{\"blocktype\":\"start\",\"position\":{\"x\":-3,\"y\":1,\"z\":47},\"name\":\"start\",\"inputs\":[\"\"]}\n";
     public static readonly string[] missions = { "tutorial", "goal", "bringitem", "blockstack", "checkpoint", "climbing" };
 
     public static void register()
@@ -226,11 +228,17 @@ public static class scenes
 
     static GameObject table()
     {
-        GameObject g = solid("table", null, 0, 0, 0, new Color(0.6f, 0.4f, 0.2f));
+        robottable t = table("table", null, 0);
+        t.spotlight.SetActive(false);
+        return t.gameObject;
+    }
+
+    static robottable table(string name, Transform robots, float x)
+    {
+        GameObject g = solid(name, robots, x, 0, 0, new Color(0.6f, 0.4f, 0.2f));
         robottable t = g.AddComponent<robottable>();
         t.spotlight = obj("spotlight", g.transform, 0, 3, 0);
-        t.spotlight.SetActive(false);
-        return g;
+        return t;
     }
 
     static GameObject missionprefab(string mission)
@@ -338,9 +346,9 @@ public static class scenes
         select.robots = robots;
         robots.AddComponent<save>();
         tc.robots = robots.transform;
-        GameObject otherload = solid("otherload", robots.transform, 0, 0, 0, new Color(0.6f, 0.4f, 0.2f));
-        robottable other = otherload.AddComponent<robottable>();
-        other.spotlight = obj("spotlight", otherload.transform, 0, 3, 0);
+        // two fixed tables before the saved ones: a new robot, whose text holds just the start block, and otherload
+        table("newrobot", robots.transform, 0).robottext = newrobot;
+        table("otherload", robots.transform, 5);
 
         tc.textLoadField = field("textLoadField", null, "");
         new GameObject("EventSystem").AddComponent<EventSystem>();
@@ -376,9 +384,6 @@ public static class scenes
 
         GameObject terrain = solid("Terrain", null, 0, -0.5f, 0, new Color(0.3f, 0.6f, 0.3f));
         terrain.GetComponent<BoxCollider>().size = new Vector3(400, 1, 400);
-
-        GameObject start = programblock("start");
-        start.transform.position = new Vector3(-3, 1, 47);
 
         Text log = text("logtext", null, "");
 

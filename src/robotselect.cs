@@ -17,7 +17,7 @@ public class robotselect : MonoBehaviour
         System.Array.Sort(g, CompareLastWriteTime);
         System.Array.Reverse(g);
 
-        Vector3 robotpos = new Vector3(0,0,0);
+        Vector3 robotpos = new Vector3(5,0,0);
 
         foreach(string file in g){
             // Skips files whose name is just ".rbo", because the table name is later used as the

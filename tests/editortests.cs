@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -32,7 +33,7 @@ public class editortests
     [Fact]
     public void blocks_come_from_the_palette_and_link_after_start()
     {
-        game.start("fps");
+        game.program();
         view();
         GameObject set = palette("set");
         drag(set, startslot + new Vector3(-0.5f, 0, 0));
@@ -46,6 +47,23 @@ public class editortests
         Assert.Equal("programblock", loop.tag);
         Assert.Equal("end", pb(loop).next.name);
         Assert.Equal(loop, pb(pb(loop).next).prev);
+    }
+
+    [Fact]
+    public void a_saved_program_brings_one_start_and_a_block_pulled_off_it_does_not_run()
+    {
+        game.start();
+        File.WriteAllText(Path.Combine(game.folder, "p.rbo"), ":robot\n:program\n" + game.line("start", -3, 47) + "\n" + game.line("set|k|0|5", -2, 47) + "\n");
+        Engine.LoadScene("title");
+        game.run("frames 1", "press Space", "frames 30", "press D", "frames 20", "press W", "frames 30", "press D", "frames 20", "press D", "frames 20", "press W", "frames 30");
+        Assert.Single(game.blocks("start"));
+        view();
+        drag(game.blocks("set")[0], new Vector3(0, 1, 52));
+        Assert.Null(pb(start()).next);
+        game.run("press Q", "frames 3");
+        game.startbutton();
+        game.run("frames 60");
+        Assert.False(variables.variable.ContainsKey("k"));
     }
 
     [Fact]
@@ -103,7 +121,7 @@ public class editortests
     [Fact]
     public void a_case_dropped_beside_a_switch_joins_it()
     {
-        game.start("fps");
+        game.program();
         view();
         GameObject swich = palette("swich");
         drag(swich, new Vector3(0, 1, 50));
@@ -137,7 +155,7 @@ public class editortests
     [Fact]
     public void dragging_over_the_ground_pans_the_camera()
     {
-        game.start("fps");
+        game.program();
         view();
         Vector3 before = GameObject.Find("programcamera").transform.position;
         game.run("mouse 900 300", "hold Mouse0", "frames 1", "mouse 1000 300", "frames 1", "release Mouse0", "frames 1");

@@ -46,13 +46,14 @@ public static class game
         run("press Space", "frames 30", "press W", "frames 60");
     }
 
-    /// <summary>From the title into the stage at that column, with the robot pasted into textLoadField.</summary>
+    /// <summary>From the title into the stage at that column, with the robot pasted into textLoadField (the robot row's column 1).</summary>
     public static void stage(int column, params string[] robot)
     {
         start();
         run("press Space", "frames 30");
         for (int i = 0; i < column; i++) run("press D", "frames 20");
-        run("press W", "frames 30", "type textLoadField :robot\\n" + string.Join("\\n", robot) + "\\n:program\\n", "frames 40");
+        run("press W", "frames 30", "press D", "frames 20",
+            "type textLoadField :robot\\n" + string.Join("\\n", robot) + "\\n:program\\n" + line("start", -3, 47), "frames 40");
     }
 
     /// <summary>Places the chosen part on the face the player looks at.</summary>
@@ -63,13 +64,13 @@ public static class game
         "{\"blocktype\":\"" + type + "\",\"position\":{\"x\":" + x + ",\"y\":" + y + ",\"z\":" + z + "},\"angle\":{\"x\":" + r.x +
         ",\"y\":" + r.y + ",\"z\":" + r.z + ",\"w\":" + r.w + "},\"blockdata\":\"" + data + "\"}";
 
-    /// <summary>A stage with no mission, its robot loaded by save as entering a stage does.</summary>
+    /// <summary>A stage with no mission, its robot and start block loaded by save as entering a stage does.</summary>
     public static void enter(params string[] robot) => load(robot, new string[0]);
 
     public static void load(string[] robot, string[] program)
     {
         start("fps");
-        find<save>("EventSystem").allload(":robot\n" + string.Join("\n", robot) + "\n:program\n" + string.Join("\n", program));
+        find<save>("EventSystem").allload(":robot\n" + string.Join("\n", robot) + "\n:program\n" + line("start", -3, 47) + "\n" + string.Join("\n", program));
         run("frames 2");
     }
 

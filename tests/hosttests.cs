@@ -15,6 +15,8 @@ public class hosttests
         Assert.Contains("text tutorialtext: マウスを移動させて視点を動かしてみてください\n", second);
         Assert.Contains("object programblock start -3 1 47 screen ", first);
         Assert.Contains("object robotblock fixedcube 0 0 0", first);
+        // programblocksave logs the start block that the new robot's text brought
+        Assert.Contains("{\"blocktype\":\"start\",\"position\":{\"x\":-3,\"y\":1,\"z\":47}}", game.log());
         Assert.Contains("camera programcamera -3 10.5 50", third);
         foreach (string block in new[] { "set", "wait", "if", "elseif", "while", "loop", "swich", "case" })
             Assert.Matches("object newprogramblock " + block + " [-0-9. ]+ screen \\d+ \\d+\n", third);

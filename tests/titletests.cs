@@ -21,8 +21,8 @@ public class titletests
     public void title_to_stage_row_to_a_stage()
     {
         game.start();
-        game.run("press Space", "frames 30", "press D", "frames 30", "press D", "frames 30",
-            "type textLoadField :robot\\n:program\\n", "press W", "frames 60");
+        game.run("press Space", "frames 30", "press D", "frames 30", "press D", "frames 30", "press W", "frames 30", "press D", "frames 20",
+            "type textLoadField :robot\\n:program\\n" + game.line("start", -3, 47), "frames 60");
         Assert.StartsWith("scene fps", game.show());
         game.run("press Escape", "frames 2");
         Assert.Equal("ミッション名:bringitem\n未クリア", game.find<UnityEngine.UI.Text>("pausetext").text);
@@ -79,12 +79,13 @@ public class titletests
         Engine.LoadScene("title");
         game.run("frames 2");
         Transform robots = GameObject.Find("robots").transform;
-        Assert.Equal(new[] { "otherload", "newer", "older" }, new[] { robots.GetChild(0).name, robots.GetChild(1).name, robots.GetChild(2).name });
-        Assert.Equal(2, robots.GetChild(1).GetChild(1).childCount);
-        Assert.Equal("robotblock", robots.GetChild(2).GetChild(1).GetChild(0).tag);
+        Assert.Equal(new[] { "newrobot", "otherload", "newer", "older" }, new[] { robots.GetChild(0).name, robots.GetChild(1).name, robots.GetChild(2).name, robots.GetChild(3).name });
+        Assert.Equal(10, robots.GetChild(2).localPosition.x);
+        Assert.Equal(2, robots.GetChild(2).GetChild(1).childCount);
+        Assert.Equal("robotblock", robots.GetChild(3).GetChild(1).GetChild(0).tag);
 
-        game.run("press Space", "frames 30", "press D", "frames 20", "press W", "frames 30", "press D", "frames 20");
-        Assert.True(robots.GetChild(1).GetComponent<robottable>().spotlight.activeSelf);
+        game.run("press Space", "frames 30", "press D", "frames 20", "press W", "frames 30", "press D", "frames 20", "press D", "frames 20");
+        Assert.True(robots.GetChild(2).GetComponent<robottable>().spotlight.activeSelf);
         game.run("hold LeftControl", "press C", "frames 1", "release LeftControl");
         Assert.Equal(File.ReadAllText(newer), game.run("clipboard").TrimEnd('\n') + "\n");
 
@@ -96,7 +97,7 @@ public class titletests
     public void otherload_takes_pasted_text_only_with_both_sections()
     {
         game.start();
-        game.run("press Space", "frames 30", "press D", "frames 20", "press W", "frames 30", "type textLoadField :robot\\n", "press W", "frames 30");
+        game.run("press Space", "frames 30", "press D", "frames 20", "press W", "frames 30", "press D", "frames 20", "type textLoadField :robot\\n", "press W", "frames 30");
         Assert.Equal(20, camera().y);
         game.run("type textLoadField :robot\\n" + robotline + "\\n:program\\n" + programline, "frames 60");
         Assert.StartsWith("scene fps", game.show());
@@ -108,7 +109,7 @@ public class titletests
         game.start();
         File.WriteAllText(Path.Combine(game.folder, "mine.rbo"), ":robot\n" + robotline + "\n:program\n" + programline + "\n");
         Engine.LoadScene("title");
-        game.run("frames 1", "press Space", "frames 30", "press D", "frames 20", "press W", "frames 30", "press D", "frames 20", "press W", "frames 30");
+        game.run("frames 1", "press Space", "frames 30", "press D", "frames 20", "press W", "frames 30", "press D", "frames 20", "press D", "frames 20", "press W", "frames 30");
         Assert.Equal("goal", game.find<misson>("misson").nowmission);
         Assert.NotNull(GameObject.Find("goal(Clone)"));
         Assert.Equal("mine", game.find<save>("EventSystem").filename);
