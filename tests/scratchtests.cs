@@ -32,7 +32,7 @@ public class scratchtests
         using var client = new ClientWebSocket();
         await client.ConnectAsync(new Uri("ws://localhost:3000/"), CancellationToken.None);
         var got = new ConcurrentQueue<string>();
-        Task.Run(async () =>
+        _ = Task.Run(async () =>
         {
             var buffer = new byte[4096];
             while (client.State == WebSocketState.Open)
