@@ -14,7 +14,7 @@ public static class scenes
     public static readonly string[] parts = { "cube", "motor", "servo", "wheel", "extend", "distancesensor", "colorsensor", "camera", "fixedcube", "sliderbase", "slider" };
     public static readonly string[] programblocks = { "start", "set", "wait", "if", "elseif", "while", "loop", "swich", "case", "end" };
     /// <summary>A new robot's text, as save writes it: no parts and the start block where the program area begins.</summary>
-    public const string newrobot = ":robot\n:program\n{\"blocktype\":\"start\",\"position\":{\"x\":-3,\"y\":1,\"z\":47},\"name\":\"start\",\"inputs\":[\"\"]}\n";
+    const string newrobot = ":robot\n:program\n{\"blocktype\":\"start\",\"position\":{\"x\":-3,\"y\":1,\"z\":47},\"name\":\"start\",\"inputs\":[\"\"]}\n";
     public static readonly string[] missions = { "tutorial", "goal", "bringitem", "blockstack", "checkpoint", "climbing" };
 
     public static void register()

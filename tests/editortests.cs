@@ -53,7 +53,7 @@ public class editortests
     public void a_saved_program_brings_one_start_and_a_block_pulled_off_it_does_not_run()
     {
         game.start();
-        File.WriteAllText(Path.Combine(game.folder, "p.rbo"), ":robot\n:program\n" + game.line("start", -3, 47) + "\n" + game.line("set|k|0|5", -2, 47) + "\n");
+        File.WriteAllText(Path.Combine(game.folder, "p.rbo"), ":robot\n:program\n" + game.startline + "\n" + game.line("set|k|0|5", -2, 47) + "\n");
         Engine.LoadScene("title");
         game.run("frames 1", "press Space", "frames 30", "press D", "frames 20", "press W", "frames 30", "press D", "frames 20", "press D", "frames 20", "press W", "frames 30");
         Assert.Single(game.blocks("start"));

@@ -53,7 +53,7 @@ public static class game
         run("press Space", "frames 30");
         for (int i = 0; i < column; i++) run("press D", "frames 20");
         run("press W", "frames 30", "press D", "frames 20",
-            "type textLoadField :robot\\n" + string.Join("\\n", robot) + "\\n:program\\n" + line("start", -3, 47), "frames 40");
+            "type textLoadField :robot\\n" + string.Join("\\n", robot) + "\\n:program\\n" + startline, "frames 40");
     }
 
     /// <summary>Places the chosen part on the face the player looks at.</summary>
@@ -70,7 +70,7 @@ public static class game
     public static void load(string[] robot, string[] program)
     {
         start("fps");
-        find<save>("EventSystem").allload(":robot\n" + string.Join("\n", robot) + "\n:program\n" + line("start", -3, 47) + "\n" + string.Join("\n", program));
+        find<save>("EventSystem").allload(":robot\n" + string.Join("\n", robot) + "\n:program\n" + startline + "\n" + string.Join("\n", program));
         run("frames 2");
     }
 
@@ -81,6 +81,9 @@ public static class game
         return "{\"blocktype\":\"" + words[0] + "\",\"position\":{\"x\":" + x + ",\"y\":1,\"z\":" + z + "},\"name\":\"" + words[0] +
             "\",\"inputs\":[\"" + string.Join("\",\"", words, 1, words.Length - 1) + "\"]}";
     }
+
+    /// <summary>The start block's line, where a new robot's text has it.</summary>
+    public static string startline => line("start", -3, 47);
 
     /// <summary>The lines of a chain after the start block, each block at the slot its previous block's connectpos gives.</summary>
     public static string[] chain(params string[] specs)

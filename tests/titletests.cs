@@ -22,7 +22,7 @@ public class titletests
     {
         game.start();
         game.run("press Space", "frames 30", "press D", "frames 30", "press D", "frames 30", "press W", "frames 30", "press D", "frames 20",
-            "type textLoadField :robot\\n:program\\n" + game.line("start", -3, 47), "frames 60");
+            "type textLoadField :robot\\n:program\\n" + game.startline, "frames 60");
         Assert.StartsWith("scene fps", game.show());
         game.run("press Escape", "frames 2");
         Assert.Equal("ミッション名:bringitem\n未クリア", game.find<UnityEngine.UI.Text>("pausetext").text);
