@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using System.Text.RegularExpressions;
 
 /// <summary>
 /// Evaluates a block formula by tokenising it and then repeatedly rewriting the token list in
@@ -102,8 +103,9 @@ public class math : MonoBehaviour
                 for (int i = 0; i < ops.Count; i++)
                 {
                     // Multiplication, division and modulo are reduced before anything else,
-                    // leftmost first; for "2*3+4" this yields "6 + 4".
-                    if (ops[i] == "*" || ops[i] == "/" || ops[i] == "%")
+                    // leftmost first; for "2*3+4" this yields "6 + 4". One whose left neighbour
+                    // still waits on a bracket waits too.
+                    if ((ops[i] == "*" || ops[i] == "/" || ops[i] == "%") && !muldiv(i - 2))
                     {
                         float num1;
                         float num2;
@@ -162,7 +164,8 @@ public class math : MonoBehaviour
                 {
                     float num1;
                     float num2;
-                    if (ops[i] == "+" && float.TryParse(ops[i - 1], out num1) && float.TryParse(ops[i + 1], out num2))
+                    // A sum waits while a neighbour is still to be multiplied or divided.
+                    if (ops[i] == "+" && !muldiv(i - 2) && !muldiv(i + 2) && float.TryParse(ops[i - 1], out num1) && float.TryParse(ops[i + 1], out num2))
                     {
                         ops[i - 1] = (float.Parse(ops[i - 1]) + float.Parse(ops[i + 1])).ToString();
                         ops.RemoveAt(i);
@@ -170,7 +173,7 @@ public class math : MonoBehaviour
                         reduced = true;
                         break;
                     }
-                    else if (ops[i] == "-" && float.TryParse(ops[i - 1], out num1) && float.TryParse(ops[i + 1], out num2))
+                    else if (ops[i] == "-" && !muldiv(i - 2) && !muldiv(i + 2) && float.TryParse(ops[i - 1], out num1) && float.TryParse(ops[i + 1], out num2))
                     {
                         ops[i - 1] = (float.Parse(ops[i - 1]) - float.Parse(ops[i + 1])).ToString();
                         ops.RemoveAt(i);
@@ -277,11 +280,12 @@ public class math : MonoBehaviour
                     float num2;
                     // "&" yields 1 only when both sides are exactly 1; "|" yields 1 when either
                     // side is exactly 1, so a value like 2 counts as false here.
-                    if ((ops[i] == "&" || ops[i] == "|") && float.TryParse(ops[i - 1], out num1) && float.TryParse(ops[i + 1], out num2))
+                    if ((ops[i] == "&" || ops[i] == "|" || ops[i] == "&&" || ops[i] == "||") && float.TryParse(ops[i - 1], out num1) && float.TryParse(ops[i + 1], out num2))
                     {
                         switch (ops[i])
                         {
                             case "&":
+                            case "&&":
                                 if (num1 == 1f && num2 == 1f)
                                 {
                                     ops[i - 1] = "1";
@@ -292,6 +296,7 @@ public class math : MonoBehaviour
                                 }
                                 break;
                             case "|":
+                            case "||":
                                 if (num1 == 1f || num2 == 1f)
                                 {
                                     ops[i - 1] = "1";
@@ -359,7 +364,17 @@ public class math : MonoBehaviour
         formula = formula.Replace("! =", "!=");
         formula = formula.Replace("& &", "&&");
         formula = formula.Replace("| |", "||");
+        // A sign after an opening bracket or another operator belongs to the number after it.
+        formula = Regex.Replace(formula, @"([-+*/%(<>=!&|] )([-+]) (?=[0-9.])", "$1$2");
         return formula.Trim();
+    }
+
+    /// <summary>
+    /// True when ops[i] is a multiplication, division or modulo.
+    /// </summary>
+    bool muldiv(int i)
+    {
+        return i >= 0 && i < ops.Count && (ops[i] == "*" || ops[i] == "/" || ops[i] == "%");
     }
 
     void Update()
