@@ -162,7 +162,7 @@ public class save : MonoBehaviour
                             }
                             else
                             {
-                                inputdata += ",";
+                                inputdata += "\n";
                             }
                             inputdata += input;
                         }
@@ -176,16 +176,15 @@ public class save : MonoBehaviour
                             }
                             else
                             {
-                                inputdata += ",";
+                                inputdata += "\n";
                             }
                             inputdata += input;
                         }
                     }
                 }
             }
-            // Values are joined with "," and split again, so a text field containing a comma
-            // shifts every later input.
-            blockproperty.inputs = inputdata.Split(',');
+            // Values are joined with line breaks, which no one-line field holds, and split again.
+            blockproperty.inputs = inputdata.Split('\n');
             string json = JsonUtility.ToJson(blockproperty);
             returnjson += json + "\n";
         }

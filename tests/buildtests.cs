@@ -25,6 +25,8 @@ public class buildtests
         Assert.Equal(4, value(m, "7%4+1"));
         Assert.Equal(9, value(m, "(1+2)*3"));
         Assert.Equal(14, value(m, "2*(3+4)"));
+        Assert.Equal(13, value(m, "(1+2)*3+4"));
+        Assert.Equal(16, value(m, "(8)/2*4"));
         Assert.Equal(2, value(m, "-3+5"));
         Assert.Equal(1, value(m, "3>2"));
         Assert.Equal(0, value(m, "3<=2"));
@@ -33,6 +35,8 @@ public class buildtests
         Assert.Equal(0, value(m, "1&0"));
         Assert.Equal(1, value(m, "0|1"));
         Assert.Equal(1, value(m, "1<2&2<3"));
+        Assert.Equal(0, value(m, "1<2&&2>3"));
+        Assert.Equal(1, value(m, "1>2||2<3"));
     }
 
     [Fact]
@@ -90,5 +94,17 @@ public class buildtests
         Assert.Equal(new Vector3(1, 2, -3), back.transform.position);
         Assert.Equal(90, back.transform.eulerAngles.y, 3);
         Assert.Equal("name:A,power:75,reverse:0", back.GetComponent<robotBlock>().dicTotext());
+
+        // a program block's fields come back whole, commas and all
+        sv.programloadstart(game.line("set|a,b|2|1,5", 0, 0));
+        game.run("frames 1");
+        string saved = sv.programsavestart();
+        Object.Destroy(GameObject.Find("set"));
+        game.run("frames 1");
+        sv.programloadstart(saved.Trim());
+        programblock set = GameObject.Find("set").GetComponent<programblock>();
+        Assert.Equal("a,b", set.customobject[0].GetComponent<UnityEngine.UI.InputField>().text);
+        Assert.Equal(2, set.customobject[1].GetComponent<UnityEngine.UI.Dropdown>().value);
+        Assert.Equal("1,5", set.customobject[2].GetComponent<UnityEngine.UI.InputField>().text);
     }
 }
