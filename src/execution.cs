@@ -82,7 +82,8 @@ public class execution : MonoBehaviour
             if (waitingtime <=0 )
             {
                 // On expiry the runner moves past the wait directly; the continueing section below
-                // then processes that next block in the same frame.
+                // then processes that next block in the same frame. Past the last block, the top of
+                // the next frame ends the run.
                 executioning = executioning.GetComponent<programblock>().next;
                 whilejumped = false;
             }
@@ -92,7 +93,7 @@ public class execution : MonoBehaviour
             }
         }
         //continueing
-        if (continueing)
+        if (continueing && executioning != null)
         {
             //wait
             if (executioning.GetComponent<programblock>().blocktype == "wait")
@@ -199,11 +200,11 @@ public class execution : MonoBehaviour
                     string logst;
                     if (math.calculate(str, out answer, out logst))
                     {
-                        // The count is truncated toward zero, so 2.7 runs twice. A count of 0
+                        // The count is truncated toward zero, so 2.7 runs twice. A count below 1
                         // skips the body by moving past the matching end.
                         whileblock.looptimes = (int)answer;
                         whileblock.looptimescount= (int)answer;
-                        if (answer == 0)
+                        if (whileblock.looptimes <= 0)
                         {
                             executioning = whileblock.end.GetComponent<programblock>().next;
                         print("ジャンプ");

@@ -45,7 +45,7 @@ public class programtests
     [Fact]
     public void wait_holds_the_runner_while_its_gauge_empties()
     {
-        game.program("wait|0.5", "set|a|0|1", "wait|0", "wait|-1", "wait|soon", "set|b|0|1");
+        game.program("wait|0.5", "set|a|0|1", "wait|0", "wait|-1", "wait|soon", "set|b|0|1", "wait|0.1");
         run(15);
         Assert.False(vars.ContainsKey("a"));
         float gauge = game.blocks("wait")[0].GetComponent<programblock>().customobject[1].GetComponent<Image>().fillAmount;
@@ -53,6 +53,9 @@ public class programtests
         game.run("frames 30");
         Assert.Equal(1, vars["a"]);
         Assert.Equal(1, vars["b"]);
+        // a wait that ends the chain ends the run
+        Assert.EndsWith("終了", log);
+        Assert.DoesNotContain("Exception", game.log());
     }
 
     [Fact]
