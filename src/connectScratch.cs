@@ -5,6 +5,7 @@ using UnityEngine.SceneManagement;
 using WebSocketSharp;
 using WebSocketSharp.Server;
 using System.Threading.Tasks;
+using System.Collections.Concurrent;
 
 public class connectScratch : MonoBehaviour
 {
@@ -23,7 +24,7 @@ public class connectScratch : MonoBehaviour
         Echo.connecting = false;
     }
     public void severswitch() {
-        if (!Echo.connecting) {
+        if (server == null || !server.IsListening) {
             server = new WebSocketServer(3000);
             server.AddWebSocketService<Echo>("/");
             server.Start();
@@ -74,9 +75,8 @@ public class connectScratch : MonoBehaviour
             }
         }
         lastmode = player.mode;
-        if (Echo.ReceiveMessagebox.Count > 0)
+        if (Echo.ReceiveMessagebox.TryDequeue(out string data))
         {
-            string data = Echo.ReceiveMessagebox.Dequeue();
             print("受け取った" + data);
             if (player.mode == -1)
             {
@@ -135,8 +135,9 @@ public class connectScratch : MonoBehaviour
 }
 public class Echo : WebSocketBehavior
 {
-    public static Queue<string> ReceiveMessagebox = new Queue<string>();
-    public static Queue<string> SendMessagebox = new Queue<string>();
+    // Filled and emptied from the socket's threads and the frame loop at once.
+    public static ConcurrentQueue<string> ReceiveMessagebox = new ConcurrentQueue<string>();
+    public static ConcurrentQueue<string> SendMessagebox = new ConcurrentQueue<string>();
     public static bool connecting = false;
     protected override void OnMessage(MessageEventArgs e)
 
@@ -155,9 +156,8 @@ public class Echo : WebSocketBehavior
     {
         while (connecting) 
         { 
-            if (SendMessagebox.Count>0) {
+            if (SendMessagebox.TryDequeue(out string data)) {
                 Debug.Log("毎フレーム");
-                string data = SendMessagebox.Dequeue();
                 Sessions.Broadcast(data);
             }
         }

@@ -25,7 +25,10 @@ public class scratchtests
     public async Task scratch_sees_the_mode_and_sensors_and_sets_a_part()
     {
         game.enter(game.part("distancesensor", 0, 0, -1, Quaternion.identity, "name:D,distance:0"), game.part("motor", 2, 0, -1, Quaternion.identity, "name:A,power:0,reverse:0"));
-        game.run("press Escape", "frames 2", "click openscratchbutton", "click serverbutton");
+        // a second press before any client stops the waiting server, a third starts it again
+        game.run("press Escape", "frames 2", "click serverbutton", "click serverbutton");
+        Assert.Contains("text serverbuttontext: Scratchの接続を待つ", game.show());
+        game.run("click openscratchbutton", "click serverbutton");
         Assert.Contains("OpenURL https://scratch-editor.example/scratch-gui/", game.log());
         Assert.Contains("text serverbuttontext: Scratchを待っています", game.show());
 
