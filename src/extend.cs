@@ -28,11 +28,12 @@ public class extend : MonoBehaviour
         rodposset();
         if (player==null) {
             Destroy(this);
+            enabled = false;
         }
     }
 
-    // Update is called once per frame
-    void Update()
+    // Called once per physics step, so the forces follow the physics rate and not the frame rate
+    void FixedUpdate()
     {
         rodposset();
         float currentpos = head.localPosition.z;

@@ -52,10 +52,16 @@ namespace UnityEngine
         public Vector3 velocity, angularVelocity;
         public bool isKinematic, useGravity = true;
         public float mass = 1;
-        /// <summary>The forces added since the last physics step.</summary>
+        /// <summary>The forces that the last physics step applied.</summary>
         public Vector3 force;
-        public void AddForce(Vector3 f) => force += f;
-        internal void ResetForce() => force = Vector3.zero;
+        Vector3 added;
+        public void AddForce(Vector3 f) => added += f;
+        /// <summary>A physics step applies the forces added since the one before.</summary>
+        internal void ApplyForce()
+        {
+            force = added;
+            added = Vector3.zero;
+        }
     }
 
     public struct JointMotor
@@ -171,7 +177,7 @@ namespace UnityEngine
             contacts.Clear();
             contacts.UnionWith(now);
             foreach (GameObject g in Engine.objects)
-                g.GetComponent<Rigidbody>()?.ResetForce();
+                g.GetComponent<Rigidbody>()?.ApplyForce();
         }
 
         static void Contact((Collider a, Collider b) pair, string message)
