@@ -20,7 +20,10 @@ public class colorsensor : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        color = CreateTexture2D(renderTexture).GetPixel(1, 1);
+        Texture2D texture2D = CreateTexture2D(renderTexture);
+        color = texture2D.GetPixel(1, 1);
+        // A texture is made each frame, so each is destroyed once read.
+        Destroy(texture2D);
         robotBlock.blockdata["brightness"] = Mathf.Round((color.r + color.g + color.b) / 3 * 100).ToString();
         robotBlock.blockdata["r"] = Mathf.Round(color.r * 100).ToString();
         robotBlock.blockdata["g"] = Mathf.Round(color.g * 100).ToString();

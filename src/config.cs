@@ -29,7 +29,10 @@ public class config : MonoBehaviour
     }
     public void mouseSensitivityUpdate()
     {
-        PlayerPrefs.SetFloat("mouseSensitivity",float.Parse(mouseSensitivity.text));
+        // Text that is no number leaves the setting as it was.
+        float value;
+        if (!float.TryParse(mouseSensitivity.text, out value)) return;
+        PlayerPrefs.SetFloat("mouseSensitivity",value);
         player.mouseSensitivity=PlayerPrefs.GetFloat("mouseSensitivity");
     }
 }

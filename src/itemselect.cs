@@ -37,7 +37,7 @@ public class itemselect : MonoBehaviour
        time+=Time.deltaTime*speed;
        for (int i =0;i<gameobjects.Length;i++)
         {
-            float radian= 360/gameobjects.Length*(i-select);
+            float radian= 360f/gameobjects.Length*(i-select);
             gameobjects[i].transform.localPosition = new Vector3(Mathf.Sin(radian * Mathf.Deg2Rad) * size,0,Mathf.Cos(radian * Mathf.Deg2Rad) * size);
             transform.eulerAngles=new Vector3(0,0,0);
             gameobjects[i].transform.Rotate(0,50*Time.deltaTime,0);

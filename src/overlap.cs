@@ -4,6 +4,7 @@ public class overlap : MonoBehaviour
 {
 
     public bool isoverlap;
+    int overlaps;
     Renderer myrenderer;
 
     void Start()
@@ -26,15 +27,16 @@ public class overlap : MonoBehaviour
 
     void OnCollisionEnter()
     {
-        // A single flag, so leaving one of two overlapping contacts clears it while the other
-        // still touches.
+        // Each contact is counted, so leaving one of two keeps the flag while the other touches.
+        overlaps++;
         isoverlap = true;
         print("enter" + name);
     }
 
     void OnCollisionExit()
     {
-        isoverlap = false;
+        overlaps--;
+        isoverlap = overlaps > 0;
         print("exit");
     }
 }

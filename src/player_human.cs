@@ -9,6 +9,8 @@ public class player_human : MonoBehaviour
     public GameObject playercamera;
     public Transform neck;
     public Rigidbody rb;
+    // Set by each physics step while the body touches something; only then can it jump.
+    bool grounded;
 
     // Start is called before the first frame update
     void Start()
@@ -60,11 +62,11 @@ public class player_human : MonoBehaviour
         addfoce.y = rb.velocity.y;
 
         // Space key
-        if (Input.GetKey(KeyCode.Space) && addfoce.y <= 0.5)
+        if (grounded && Input.GetKey(KeyCode.Space) && addfoce.y <= 0.5)
         {
             addfoce.y += 5;
         }
-        if (Input.GetKey(KeyCode.Space) && addfoce.y <= 2)
+        if (grounded && Input.GetKey(KeyCode.Space) && addfoce.y <= 2)
         {
             addfoce.y += 0.5f;
         }
@@ -72,5 +74,15 @@ public class player_human : MonoBehaviour
 
         rb.velocity = addfoce;
 
+    }
+
+    void FixedUpdate()
+    {
+        grounded = false;
+    }
+
+    void OnCollisionStay()
+    {
+        grounded = true;
     }
 }

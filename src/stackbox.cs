@@ -14,7 +14,8 @@ public class stackbox : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        
+        // A box that comes to rest while still touching turns white again.
+        colorset();
     }
     void OnCollisionEnter(Collision collision)
     {

@@ -41,8 +41,8 @@ public class tutorial : MonoBehaviour
             if(step == 5){say("目の前にあるブロックに向かって右クリックで設置できます");step++;}else
             if(step == 6){if(GameObject.Find("motor")!=null&&GameObject.Find("motor").tag=="robotblock"){say("モーターをクロスヘアに合わせて中クリックかEキーを押してください");step++;}}else
             if(step == 7){if(GameObject.FindWithTag("blockdata")!=null){say("左にname,powerなど設置したブロックの設定が出てきました\npowerを変更してみましょう(大体100前後)");step++;}}else
-            if(step == 8){
-                // Index 1 assumes at least two blockdata objects exist; with fewer this throws.
+            // Step 8 waits while the settings rows are closed.
+            if(step == 8 && GameObject.FindGameObjectsWithTag("blockdata").Length > 1){
                 MonoBehaviour.print(GameObject.FindGameObjectsWithTag("blockdata")[1].transform.GetChild(1));
                 if(GameObject.FindGameObjectsWithTag("blockdata")[1].transform.GetChild(1).GetComponent<InputField>().text!="0"){say("適用ボタンを押すことで選択したブロックに設定が適用されます");step++;}}else
             if(step == 9){if(GameObject.FindWithTag("blockdata")==null){say("モーターのパワーを変更する設定が出来ました");step++;}}else

@@ -21,6 +21,8 @@ public class whileblock : MonoBehaviour
     void Update()
     {
         target = 0;
+        // Found anew each frame, so an elseif taken out of the chain is dropped.
+        elseif = null;
 
         // Gives up after about 100 blocks so a chain that loops back on itself cannot hang a
         // frame.

@@ -85,6 +85,10 @@ public class missiontests
         part.position = boxes[0].transform.position + new Vector3(0, 0, -1);
         game.run("frames 1");
         Assert.Equal(Color.red, boxes[0].GetComponent<Renderer>().material.color);
+        // coming to rest while still touching
+        boxes[0].GetComponent<Rigidbody>().velocity = Vector3.zero;
+        game.run("frames 1");
+        Assert.Equal(Color.white, boxes[0].GetComponent<Renderer>().material.color);
         part.position = new Vector3(0, 0, -20);
         game.run("frames 1");
         Assert.Equal(Color.white, boxes[0].GetComponent<Renderer>().material.color);
@@ -156,7 +160,11 @@ public class missiontests
         at(3); game.run("scroll 1", "frames 15");
         at(6); game.place();
         at(7); game.run("press E", "frames 2");
-        at(8); game.run("type value#2 120");
+        at(8); game.run("click applybutton", "frames 100");
+        // with the rows closed, step 8 waits for them
+        Assert.Equal(8, t.step);
+        Assert.DoesNotContain("Exception", game.log());
+        game.run("press E", "frames 2", "type value#2 120");
         at(9); game.run("click applybutton");
         at(11); game.startbutton();
         at(12); game.startbutton();

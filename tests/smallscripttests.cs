@@ -34,6 +34,10 @@ public class smallscripttests
         Engine.Send(tint, "OnCollisionEnter", null);
         game.run("frames 1");
         Assert.Equal((Color)new Color32(255, 150, 150, 150), preview.GetComponent<Renderer>().material.color);
+        Engine.Send(tint, "OnCollisionEnter", null);
+        Engine.Send(tint, "OnCollisionExit", null);
+        game.run("frames 1");
+        Assert.Equal((Color)new Color32(255, 150, 150, 150), preview.GetComponent<Renderer>().material.color);
         Engine.Send(tint, "OnCollisionExit", null);
         game.run("frames 1");
         Assert.Equal((Color)new Color32(255, 255, 255, 150), preview.GetComponent<Renderer>().material.color);
@@ -45,6 +49,7 @@ public class smallscripttests
         game.start("fps");
         GameObject body = new GameObject("human");
         Rigidbody rb = body.AddComponent<Rigidbody>();
+        body.AddComponent<BoxCollider>();
         body.AddComponent<player_human>().neck = new GameObject("humanneck").transform;
         body.GetComponent<player_human>().neck.parent = body.transform;
         game.run("look 30 0", "frames 1");
@@ -63,5 +68,10 @@ public class smallscripttests
         rb.velocity = new Vector3(0, 1, 0);
         game.run("press Space", "frames 1");
         Assert.Equal(1.5f, rb.velocity.y);
+        // off the ground, holding Space adds nothing
+        body.transform.position += new Vector3(0, 10, 0);
+        rb.velocity = Vector3.zero;
+        game.run("hold Space", "frames 3", "release Space");
+        Assert.Equal(0, rb.velocity.y);
     }
 }
