@@ -105,7 +105,7 @@ public class math : MonoBehaviour
                     // Multiplication, division and modulo are reduced before anything else,
                     // leftmost first; for "2*3+4" this yields "6 + 4". One whose left neighbour
                     // still waits on a bracket waits too.
-                    if ((ops[i] == "*" || ops[i] == "/" || ops[i] == "%") && !muldiv(i - 2))
+                    if (muldiv(i) && !muldiv(i - 2))
                     {
                         float num1;
                         float num2;
