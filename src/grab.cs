@@ -53,7 +53,7 @@ public class grab : MonoBehaviour
                         {
                             var obj  = (GameObject)Resources.Load("end");
                             var objname=obj.name;
-                            obj = Instantiate(obj, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                            obj = Instantiate(obj, new Vector3(0, 0, 0), Quaternion.identity);
                             obj.name = objname;
                             obj.transform.position = grabing.position;
                             print("end召喚");

@@ -17,11 +17,11 @@ public class overlap : MonoBehaviour
         if (isoverlap)
         {
             // Overlap shows as a translucent red tint, otherwise translucent white.
-            myrenderer.material.color = (Color)new Color32(255, 150, 150, 150);
+            myrenderer.material.color = new Color32(255, 150, 150, 150);
         }
         else
         {
-            myrenderer.material.color = (Color)new Color32(255, 255, 255, 150);
+            myrenderer.material.color = new Color32(255, 255, 255, 150);
         }
     }
 
