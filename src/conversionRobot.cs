@@ -76,8 +76,7 @@ public class conversionRobot : MonoBehaviour
                 GameObject tire = blockobject.transform.GetChild(0).gameObject;
                 Rigidbody rigidbody = tire.AddComponent<Rigidbody>();
                 tire.GetComponent<BoxCollider>().enabled = true;
-                Rigidbody rigidbody2 = rigidbody.GetComponent<Rigidbody>();
-                rigidbody2.useGravity = physics;
+                rigidbody.useGravity = physics;
                 Rigidbody motorrigidbody = tire.transform.parent.transform.parent.GetComponent<Rigidbody>();
 
                 ConfigurableJoint hj = tire.AddComponent<ConfigurableJoint>();
@@ -89,10 +88,9 @@ public class conversionRobot : MonoBehaviour
                 hj.angularXMotion = ConfigurableJointMotion.Locked;
                 hj.angularYMotion = ConfigurableJointMotion.Locked;
                 hj.angularZMotion = ConfigurableJointMotion.Locked;
-                hj.connectedBody = motorrigidbody.GetComponent<Rigidbody>();
+                hj.connectedBody = motorrigidbody;
                 hj.enableCollision = false;
-                motorrigidbody.GetComponent<Rigidbody>().useGravity = physics;
-                hj.anchor = new Vector3(0, 0, 0);
+                motorrigidbody.useGravity = physics;
                 foreach (GameObject blocktarget in GameObject.FindGameObjectsWithTag("robotblock"))
                 {
                     if (0.2 > Vector3.Distance(blockobject.transform.position + blockobject.transform.forward, blocktarget.transform.position))

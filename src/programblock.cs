@@ -79,7 +79,7 @@ public class programblock : MonoBehaviour
             {
                 // Follows the previous block's snap point at no more than 0.5 units per axis per
                 // frame.
-                Vector3 toPosition = prev.transform.position + prev.GetComponent<programblock>().connectpos; ;
+                Vector3 toPosition = prev.transform.position + prev.GetComponent<programblock>().connectpos;
                 float realmoveX = Mathf.Clamp(toPosition.x - transform.position.x, -speed, speed);
                 float realmoveY = Mathf.Clamp(toPosition.y - transform.position.y, -speed, speed);
                 float realmoveZ = Mathf.Clamp(toPosition.z - transform.position.z, -speed, speed);
@@ -125,8 +125,6 @@ public class programblock : MonoBehaviour
                 if (grabing)
                 {
                     print("block分離" + blocktype);
-                    Vector3 a = new Vector3(-1, 0, 0);
-                    a.z = -connectpos.z;
                 }
                 next.GetComponent<programblock>().prev = null;
                 next = null;

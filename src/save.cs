@@ -26,19 +26,18 @@ public class save : MonoBehaviour
         string mode = "";
         foreach (string item in textlist)
         {
-            string item0 = item;
-            if (item0 != "" && item0[0] == ':')
+            if (item != "" && item[0] == ':')
             {
-                mode = item0;
+                mode = item;
                 continue;
             }
             if (mode.Trim() == ":robot")
             {
-                robotload(item0);
+                robotload(item);
             }
             if (mode.Trim() == ":program")
             {
-                programloadstart(item0);
+                programloadstart(item);
             }
         }
 
@@ -54,7 +53,7 @@ public class save : MonoBehaviour
     /// </summary>
     public string allsave()
     {
-        return "" + ":robot\n"
+        return ":robot\n"
         + savestart()
         + ":program\n"
         + programsavestart();
@@ -103,20 +102,20 @@ public class save : MonoBehaviour
             if (blockprefab.transform.GetChild(i).name == "UI")
             {
                 Transform internalUI = blockprefab.transform.GetChild(i);
-                for (int j = 0; j < internalUI.transform.childCount; j++)
+                for (int j = 0; j < internalUI.childCount; j++)
                 {
 
                     // Fills programUI children in order from inputs, which must line up with the
                     // order the save wrote them.
-                    if (internalUI.transform.transform.GetChild(j).tag == "programUI")
+                    if (internalUI.GetChild(j).tag == "programUI")
                     {
                         string input = blockproperty.inputs[count];
-                        InputField inputf = internalUI.transform.transform.GetChild(j).gameObject.GetComponent<InputField>();
+                        InputField inputf = internalUI.GetChild(j).gameObject.GetComponent<InputField>();
                         if (inputf != null)
                         {
                             inputf.text = input;
                         }
-                        Dropdown dropdown = internalUI.transform.transform.GetChild(j).gameObject.GetComponent<Dropdown>();
+                        Dropdown dropdown = internalUI.GetChild(j).gameObject.GetComponent<Dropdown>();
                         if (dropdown != null)
                         {
                             // A dropdown value is stored as its index, so the option order must
@@ -150,9 +149,9 @@ public class save : MonoBehaviour
                 if (gameObject.transform.GetChild(i).name == "UI")
                 {
                     Transform internalUI = gameObject.transform.GetChild(i);
-                    for (int j = 0; j < internalUI.transform.childCount; j++)
+                    for (int j = 0; j < internalUI.childCount; j++)
                     {
-                        InputField inputf = internalUI.transform.transform.GetChild(j).gameObject.GetComponent<InputField>();
+                        InputField inputf = internalUI.GetChild(j).gameObject.GetComponent<InputField>();
                         if (inputf != null)
                         {
                             string input = inputf.text;
@@ -166,7 +165,7 @@ public class save : MonoBehaviour
                             }
                             inputdata += input;
                         }
-                        Dropdown dropdown = internalUI.transform.transform.GetChild(j).gameObject.GetComponent<Dropdown>();
+                        Dropdown dropdown = internalUI.GetChild(j).gameObject.GetComponent<Dropdown>();
                         if (dropdown != null)
                         {
                             string input = dropdown.value.ToString();

@@ -55,8 +55,6 @@ public class swich : MonoBehaviour
         swichendconect.localPosition = new Vector3(length / 2, 0, 0);
         swichendconect.localScale = new Vector3(length, 0.2f, 0.2f);
         programblock.connectpos.x = length + 1;
-        swichendconect.localPosition = new Vector3(length / 2, 0, 0);
-        swichendconect.localScale = new Vector3(length, 0.2f, 0.2f);
     }
 
     /// <summary>
