@@ -25,7 +25,7 @@ public class blockstack : MonoBehaviour
             {
                 G.GetComponent<Rigidbody>().isKinematic = false;
                 if (G.GetComponent<stackbox>().touchcount==0&&G.GetComponent<Rigidbody>().velocity==new Vector3(0,0,0)) {
-                    for (int i2 = 0;i2<3; i2++)
+                    for (int i2 = 0;i2<isstacks.Length; i2++)
                     {
                         if (Mathf.Abs(G.transform.position.y-(i2+0.5f+0.5f))<0.1f) {
                             isstacks[i2] = true;

@@ -17,7 +17,7 @@ public class distancesensor : MonoBehaviour
         RaycastHit hit;
 
         float range = 20;
-        float distance = 20;
+        float distance = range;
         Debug.DrawRay(ray.origin, ray.direction * range, Color.blue, 0.1f, false);
         // trueで当たるよ
         if (Physics.Raycast(ray, out hit, range))

@@ -17,7 +17,7 @@ public class extend : MonoBehaviour
         Transform rodprefab = transform.Find("rod");
         rods=new Transform[rodnum * 4];
         rods[0]= rodprefab;
-        for (int i =1;i<rodnum*4;i++)
+        for (int i =1;i<rods.Length;i++)
         {
             rods[i] = Instantiate(rodprefab);
            
