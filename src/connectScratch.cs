@@ -101,9 +101,9 @@ public class connectScratch : MonoBehaviour
                                 if (block != null && nameparts[0] == block.blockdata["name"])
                                 {
                                     print("set");
-                                    string blockblockdataname = nameparts[1];
-                                    block.blockdata[blockblockdataname] = parts[2];
-                                    print(block.blockdata[blockblockdataname] + "が" + parts[2] + "に");
+                                    string dataname = nameparts[1];
+                                    block.blockdata[dataname] = parts[2];
+                                    print(block.blockdata[dataname] + "が" + parts[2] + "に");
                                 }
                             }
                             break;

@@ -73,29 +73,29 @@ public class conversionRobot : MonoBehaviour
             }
             if (blockobject.name == "extend")
             {
-                GameObject tire = blockobject.transform.GetChild(0).gameObject;
-                Rigidbody rigidbody = tire.AddComponent<Rigidbody>();
-                tire.GetComponent<BoxCollider>().enabled = true;
+                GameObject head = blockobject.transform.GetChild(0).gameObject;
+                Rigidbody rigidbody = head.AddComponent<Rigidbody>();
+                head.GetComponent<BoxCollider>().enabled = true;
                 rigidbody.useGravity = physics;
-                Rigidbody motorrigidbody = tire.transform.parent.transform.parent.GetComponent<Rigidbody>();
+                Rigidbody motorrigidbody = head.transform.parent.transform.parent.GetComponent<Rigidbody>();
 
-                ConfigurableJoint hj = tire.AddComponent<ConfigurableJoint>();
+                ConfigurableJoint cj = head.AddComponent<ConfigurableJoint>();
 
-                hj.anchor = new Vector3(0, 0, 0);
-                hj.xMotion = ConfigurableJointMotion.Locked;
-                hj.yMotion = ConfigurableJointMotion.Locked;
-                hj.zMotion = ConfigurableJointMotion.Free;
-                hj.angularXMotion = ConfigurableJointMotion.Locked;
-                hj.angularYMotion = ConfigurableJointMotion.Locked;
-                hj.angularZMotion = ConfigurableJointMotion.Locked;
-                hj.connectedBody = motorrigidbody;
-                hj.enableCollision = false;
+                cj.anchor = new Vector3(0, 0, 0);
+                cj.xMotion = ConfigurableJointMotion.Locked;
+                cj.yMotion = ConfigurableJointMotion.Locked;
+                cj.zMotion = ConfigurableJointMotion.Free;
+                cj.angularXMotion = ConfigurableJointMotion.Locked;
+                cj.angularYMotion = ConfigurableJointMotion.Locked;
+                cj.angularZMotion = ConfigurableJointMotion.Locked;
+                cj.connectedBody = motorrigidbody;
+                cj.enableCollision = false;
                 motorrigidbody.useGravity = physics;
                 foreach (GameObject blocktarget in GameObject.FindGameObjectsWithTag("robotblock"))
                 {
                     if (0.2 > Vector3.Distance(blockobject.transform.position + blockobject.transform.forward, blocktarget.transform.position))
                     {
-                        FixedJoint fj = tire.AddComponent<FixedJoint>();
+                        FixedJoint fj = head.AddComponent<FixedJoint>();
                         fj.connectedBody = blocktarget.transform.parent.GetComponent<Rigidbody>();
                         fj.connectedBody.useGravity = physics;
                     }

@@ -15,15 +15,15 @@ public class createframe : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        float a = 50;
+        float speed = 50;
         if (up) {
-            uppos += Mathf.Clamp(100 - uppos, -a * Time.deltaTime, a * Time.deltaTime);
+            uppos += Mathf.Clamp(100 - uppos, -speed * Time.deltaTime, speed * Time.deltaTime);
         }
         else {
 
-            uppos += Mathf.Clamp(2.5f + Mathf.Sin(Time.time) * 0.25f - uppos, -a * Time.deltaTime, a * Time.deltaTime);
+            uppos += Mathf.Clamp(2.5f + Mathf.Sin(Time.time) * 0.25f - uppos, -speed * Time.deltaTime, speed * Time.deltaTime);
             if (uppos>50) {
-                uppos-=a*Time.deltaTime*4;
+                uppos-=speed*Time.deltaTime*4;
             }
         }
         transform.localScale=new Vector3(100*(size-0.5f)+10 , 100 * (size - 0.5f) + 10, 50);

@@ -76,11 +76,11 @@ public class misson : MonoBehaviour
         nowmission = missonname;
 
         //ミッション設置
-        GameObject mmis = (GameObject)Resources.Load("missons/" + missonname);
+        GameObject missionprefab = (GameObject)Resources.Load("missons/" + missonname);
         // An unknown name leaves missionobj pointing at the destroyed object, with nowmission
         // still changed.
-        if (mmis != null)
-            missionobj = Instantiate(mmis, new Vector3(0, 0, 0), Quaternion.identity);
+        if (missionprefab != null)
+            missionobj = Instantiate(missionprefab, new Vector3(0, 0, 0), Quaternion.identity);
     }
 
     public void clear(Vector3 effectpos)

@@ -34,10 +34,10 @@ public class modeview : MonoBehaviour
             modetext.text = "プログラムモード\nドラッグで移動,右クリック&ドラッグでそれだけ移動";
         }
 
-        foreach (GameObject exsc in explanations)
+        foreach (GameObject explanation in explanations)
         {
             // Explanation panels hide in program mode, where the program editor uses the screen.
-            exsc.SetActive(player.mode != 2);
+            explanation.SetActive(player.mode != 2);
         }
     }
 }

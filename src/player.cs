@@ -481,13 +481,13 @@ public class player : MonoBehaviour
                 // モーターの回転方向
                 if (itemselect.itemname == "motor" || itemselect.itemname == "servo")
                 {
-                    bool flag = false;
+                    bool roundeddown = false;
                     // If the snap rounded yaw down, the motor gets no mirror and reverse "0". If
                     // it rounded up or stayed equal, child 1 is mirrored and reverse is "1". Which
                     // way you face sets the spin direction.
-                    if (neck.transform.eulerAngles.y > ang.y) flag = !flag;
+                    if (neck.transform.eulerAngles.y > ang.y) roundeddown = !roundeddown;
 
-                    if (flag == true)
+                    if (roundeddown == true)
                     {
                         previewobj.transform.GetChild(1).localScale = new Vector3(1, 1, 1);
                         previewobj.GetComponent<robotBlock>().blockdata["reverse"] = "0";

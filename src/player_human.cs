@@ -57,22 +57,22 @@ public class player_human : MonoBehaviour
 
         transform.position += playerMove;
 
-        Vector3 addfoce = new Vector3(0, 0, 0);
+        Vector3 velocity = new Vector3(0, 0, 0);
         // Horizontal velocity is reset to zero each frame and only the vertical speed is kept.
-        addfoce.y = rb.velocity.y;
+        velocity.y = rb.velocity.y;
 
         // Space key
-        if (grounded && Input.GetKey(KeyCode.Space) && addfoce.y <= 0.5)
+        if (grounded && Input.GetKey(KeyCode.Space) && velocity.y <= 0.5)
         {
-            addfoce.y += 5;
+            velocity.y += 5;
         }
-        if (grounded && Input.GetKey(KeyCode.Space) && addfoce.y <= 2)
+        if (grounded && Input.GetKey(KeyCode.Space) && velocity.y <= 2)
         {
-            addfoce.y += 0.5f;
+            velocity.y += 0.5f;
         }
 
 
-        rb.velocity = addfoce;
+        rb.velocity = velocity;
 
     }
 

@@ -12,14 +12,14 @@ public class robotselect : MonoBehaviour
     void Start()
     {
         MonoBehaviour.print(Application.persistentDataPath);//応答用
-        string[] g = Directory.GetFiles(Application.persistentDataPath);
+        string[] files = Directory.GetFiles(Application.persistentDataPath);
         // Sorting oldest first and then reversing gives newest first.
-        System.Array.Sort(g, CompareLastWriteTime);
-        System.Array.Reverse(g);
+        System.Array.Sort(files, CompareLastWriteTime);
+        System.Array.Reverse(files);
 
         Vector3 robotpos = new Vector3(5,0,0);
 
-        foreach(string file in g){
+        foreach(string file in files){
             // Skips files whose name is just ".rbo", because the table name is later used as the
             // save file name.
             if(Path.GetExtension(file)==".rbo"&&Path.GetFileNameWithoutExtension(file)!=""){
@@ -66,10 +66,10 @@ public class robotselect : MonoBehaviour
         Vector3 maxedge = new Vector3(-100,-100,-100);
 
         for(int i=0;i<text.Length;i++){
-            string j = text[i];
-            if(j.Length!=0&&j[0]==':'){phase=j;}else 
+            string line = text[i];
+            if(line.Length!=0&&line[0]==':'){phase=line;}else 
             if(phase.Trim()==":robot"){
-                Transform partObj = GetComponent<save>().robotload(j).transform;
+                Transform partObj = GetComponent<save>().robotload(line).transform;
 
                 partObj.parent = table.transform;
                 Vector3 partpos = partObj.transform.position;

@@ -18,8 +18,8 @@ public class robottable : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        bool h = Mathf.Abs(Camera.main.transform.position.y-transform.position.y)<4&&Mathf.Abs(Camera.main.transform.position.x-transform.position.x)<4;
-        spotlight.SetActive(h);
-        if(h&&rotation){transform.Rotate(0,0,15*Time.deltaTime);}
+        bool near = Mathf.Abs(Camera.main.transform.position.y-transform.position.y)<4&&Mathf.Abs(Camera.main.transform.position.x-transform.position.x)<4;
+        spotlight.SetActive(near);
+        if(near&&rotation){transform.Rotate(0,0,15*Time.deltaTime);}
     }
 }

@@ -193,8 +193,8 @@ public class save : MonoBehaviour
     {
 
         string returnjson = "";
-        GameObject[] misc = GameObject.FindGameObjectsWithTag("robotblock");
-        foreach (GameObject block in misc)
+        GameObject[] blocks = GameObject.FindGameObjectsWithTag("robotblock");
+        foreach (GameObject block in blocks)
         {
             robotblockdata bs = new robotblockdata();
             bs.blocktype = block.name;
@@ -220,8 +220,8 @@ public class save : MonoBehaviour
 
     public void loadstart(string loadtext)
     {
-        string[] misc = loadtext.Split('\n');
-        foreach (string block in misc)
+        string[] lines = loadtext.Split('\n');
+        foreach (string block in lines)
         {
             robotload(block);
         }

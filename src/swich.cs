@@ -63,8 +63,8 @@ public class swich : MonoBehaviour
     /// </summary>
     void caseconection()
     {
-        GameObject[] misc = GameObject.FindGameObjectsWithTag("programblock");
-        foreach (GameObject block in misc)
+        GameObject[] blocks = GameObject.FindGameObjectsWithTag("programblock");
+        foreach (GameObject block in blocks)
         {
             programblock pb = block.GetComponent<programblock>();
             if (pb.blocktype == "case"

@@ -107,7 +107,7 @@ public class titlecamera : MonoBehaviour
             if(y==10){target = Mathf.Clamp(target,0,stagemaxselect);}
             if(y==20){target = Mathf.Clamp(target,0,(robots.childCount-1)*5);}
             //上下の操作
-            bool m = false;
+            bool rowchange = false;
             if(y==20){
                 // Pasted text is accepted only if it has both ":robot" and ":program" sections; it
                 // then goes into the otherload table and the camera moves down.
@@ -128,11 +128,11 @@ public class titlecamera : MonoBehaviour
                     }
                     
                 }
-                m=true;
+                rowchange=true;
             }
             if(Input.GetKey(KeyCode.S)||Input.GetKey(KeyCode.DownArrow)){target_y-=10;
-                m=true;}
-            if(m)
+                rowchange=true;}
+            if(rowchange)
             {
                 // Changing rows jumps x straight to that row's current column, so there is no
                 // sideways slide.
