@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 5-7: building, part properties and the pause menu.</summary>
+/// <summary>Building, part properties and the pause menu.</summary>
 public class buildingtests
 {
     static int blocks() => GameObject.FindGameObjectsWithTag("robotblock").Length;

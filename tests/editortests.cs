@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 10: the program editor, driven with the mouse on the program camera.</summary>
+/// <summary>The program editor, driven with the mouse on the program camera.</summary>
 public class editortests
 {
     static readonly Vector3 startslot = new Vector3(-2, 1, 47);

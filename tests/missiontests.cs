@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 12: each mission's clear, the best times and the tutorial. No dynamics are simulated, so a
+/// Each mission's clear, the best times and the tutorial. No dynamics are simulated, so a
 /// test puts the bodies where a run would bring them.
 /// </summary>
 public class missiontests

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 11: running a program, block by block.</summary>
+/// <summary>Running a program, block by block.</summary>
 public class programtests
 {
     static Dictionary<string, float> vars => variables.variable;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 8-9: running and stopping the robot, and its parts at run.</summary>
+/// <summary>Running and stopping the robot, and its parts at run.</summary>
 public class runtests
 {
     static readonly Quaternion none = Quaternion.identity, back = Quaternion.Euler(0, 180, 0), down = Quaternion.Euler(90, 0, 0);

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 13: the Scratch link, with a real WebSocket client on this machine.</summary>
+/// <summary>The Scratch link, with a real WebSocket client on this machine.</summary>
 public class scratchtests
 {
     static void until(Func<bool> done)

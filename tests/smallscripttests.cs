@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 14: the smaller scripts where they compute something.</summary>
+/// <summary>The smaller scripts where they compute something.</summary>
 public class smallscripttests
 {
     [Fact]

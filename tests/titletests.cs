@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1-4: the title rows, the stage list, the robot library and entering a stage.</summary>
+/// <summary>The title rows, the stage list, the robot library and entering a stage.</summary>
 public class titletests
 {
     const string robotline = "{\"blocktype\":\"motor\",\"position\":{\"x\":0,\"y\":0,\"z\":-1},\"angle\":{\"x\":0,\"y\":0,\"z\":0,\"w\":1},\"blockdata\":\"name:A,power:50,reverse:0\"}";
